@@ -29,7 +29,7 @@ public class Enemy_iti : MonoBehaviour
             case 1:
                 var tamaatu = Instantiate(tama);
                 tamaatu.transform.position = utu.transform.position;
-                tamaatu.GetComponent<tama>().utu(utu.transform.forward * 1000);
+                tamaatu.GetComponent<tama>().Launch(utu.transform.forward * 1000);
                 
                 break;
             default:

@@ -8,7 +8,6 @@ using tuusin = System.tuusin;
 using System.Runtime.InteropServices;
 using System.Net;
 using UnityEngine.SceneManagement;
-using Exception;
 
 public class GameSrat_System : MonoBehaviour
 {

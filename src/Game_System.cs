@@ -47,6 +47,7 @@ public class Game_System : MonoBehaviour
 
     private void StageIN( int stNo)
     {
+        GameObject.Find("AudioSy").GetComponent<AudioSy>().StargNo = stNo;//ステージのBGMを渡す
         var obj = Instantiate(kitai[kitaiNo]);
         obj.transform.position = syutugen[No - 1].transform.position;
         obj.AddComponent<player>();

@@ -111,9 +111,9 @@ public class Modelselct : MonoBehaviour
     void IdouSyori()
     {
         
-        // Model k goes to slot (k + ModelNo - 1) mod 4; for example, ModelNo 2 puts model 3 in
-        // slot 0. Out-of-range values wrap by recursing: 0 becomes 4 and 5 becomes 1, so pressing
-        // right at 4 selects 1.
+        // Model k goes to slot (k - ModelNo + 1) mod 4, so the chosen model stands in slot 0; for
+        // example, ModelNo 2 puts model 1 in slot 0. Out-of-range values wrap by recursing: 0
+        // becomes 4 and 5 becomes 1, so pressing right at 4 selects 1.
         switch (ModelNo)
         {
             case 0:
@@ -128,7 +128,7 @@ public class Modelselct : MonoBehaviour
                 modeldata[3].transform.position = iti[3];
                 break;
 
-            case 2:
+            case 4:
                 modeldata[0].transform.position = iti[1];
                 modeldata[1].transform.position = iti[2];
                 modeldata[2].transform.position = iti[3];
@@ -142,7 +142,7 @@ public class Modelselct : MonoBehaviour
                 modeldata[3].transform.position = iti[1];
                 break;
 
-            case 4:
+            case 2:
                 modeldata[0].transform.position = iti[3];
                 modeldata[1].transform.position = iti[0];
                 modeldata[2].transform.position = iti[1];

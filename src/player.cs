@@ -195,7 +195,6 @@ public class player : MonoBehaviour
                 HP -= 2;
                 break;
             case 3:
-                Des = true;
                 HP = 0;
                 break;
         }
