@@ -1,5 +1,5 @@
 // Runs a scene about 60 frames a second; each line typed on standard input applies from the next
-// frame. It ends at the end of input or on Application.Quit.
+// frame, one line a frame. It ends at the end of input or on Application.Quit.
 using System;
 using System.Collections.Concurrent;
 using System.Diagnostics;
@@ -19,7 +19,7 @@ var clock = Stopwatch.StartNew();
 float waitUntil = 0;
 for (long frame = 1; !Host.quit; frame++)
 {
-    while (Time.time >= waitUntil && lines.TryTake(out var line))
+    if (Time.time >= waitUntil && lines.TryTake(out var line))
     {
         try
         {
