@@ -1,4 +1,6 @@
 using System;
+using System.Linq;
+using System.Threading;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
@@ -85,6 +87,7 @@ public class NetworkTests : IClassFixture<ServerFixture>, IDisposable
     {
         Play.Type("press Escape");
         tuusin.tuusin.tuusinKill();
+        SpinWait.SpinUntil(() => server.rooms.All(r => r.Count == 0), 5000);
     }
 
     /// <summary>To the room list, with craft 2.</summary>
@@ -176,6 +179,18 @@ public class NetworkTests : IClassFixture<ServerFixture>, IDisposable
         Assert.Contains("Starg_Img: trigger 2", Play.Screen);
         Play.Type("wait 3.1");
         Assert.Equal("Test_2", SceneManagement.Active);
+    }
+
+    [Fact]
+    public void Members_decided_by_the_server_start_the_stage_choice_for_the_others()
+    {
+        using var first = new Member(2010);
+        Enter();
+        Assert.DoesNotContain("masterBottun", Play.Screen);
+        first.Say(2);
+        Play.Until("SystemText2: \"メンバーを決定しました\"");
+        Play.Type("wait 2.1");
+        Assert.Contains("SystemText2: \"ステージを選択してください\"", Play.Screen);
     }
 
     [Fact]
