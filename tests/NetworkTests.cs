@@ -9,14 +9,14 @@ using Xunit;
 using tuusin = System.tuusin;
 
 /// <summary>A second member, played over TCP and UDP straight to a room of the stand-in server.</summary>
-sealed class Member : IDisposable
+sealed class Peer : IDisposable
 {
     readonly TcpClient tcp;
     readonly UdpClient udp = new UdpClient();
     public readonly int No;
     readonly string name;
 
-    public Member(int port, string name = "Bob")
+    public Peer(int port, string name = "Bob")
     {
         this.name = name;
         tcp = new TcpClient("127.0.0.1", port);
@@ -102,10 +102,10 @@ public class NetworkTests : IClassFixture<ServerFixture>, IDisposable
     }
 
     /// <summary>From the room to Test_2 with a second member, who votes stage 3 against stage 2: the lower wins.</summary>
-    static Member ToStage()
+    static Peer ToStage()
     {
         Enter();
-        var bob = new Member(2010);
+        var bob = new Peer(2010);
         bob.Say(1);
         Play.Type("call System GameSrat_System.stageSelect_Kaisi", "wait 2", "call System GameSrat_System.stageSelect_No_IN 2");
         bob.Say(4, 3);
@@ -129,7 +129,7 @@ public class NetworkTests : IClassFixture<ServerFixture>, IDisposable
         Lobby();
         Play.Type("call System GameSrat_System.RoomSelect 0");
         Assert.Contains("SystemText: \"Room_1に入室しました\"", Play.Screen);
-        using var bob = new Member(2010, "Bobby");
+        using var bob = new Peer(2010, "Bobby");
         bob.Say(1);
         Play.Until("Playerhyouzi/2/Text: \"Bobby\"");
         Assert.Contains("Playerhyouzi/1/Text: \"You:Player\"", Play.Screen);
@@ -139,8 +139,8 @@ public class NetworkTests : IClassFixture<ServerFixture>, IDisposable
     [Fact]
     public void A_full_room_a_decided_room_and_a_closed_room_are_not_entered()
     {
-        var full = new Member[8];
-        for (int i = 0; i < 8; i++) full[i] = new Member(2020);
+        var full = new Peer[8];
+        for (int i = 0; i < 8; i++) full[i] = new Peer(2020);
         Play.Start("Title");
         Lobby();
         Play.Type("call System GameSrat_System.RoomSelect 1");
@@ -150,7 +150,7 @@ public class NetworkTests : IClassFixture<ServerFixture>, IDisposable
 
         Play.Start("Title");
         Lobby();
-        using var master = new Member(2030);
+        using var master = new Peer(2030);
         master.Say(2);
         Play.Type("call System GameSrat_System.RoomSelect 2");
         Assert.Contains("SystemText: \"ゲームを開始しているため接続できませんでした", Play.Screen);
@@ -167,7 +167,7 @@ public class NetworkTests : IClassFixture<ServerFixture>, IDisposable
     public void The_members_are_decided_the_stage_voted_and_Test_2_loaded()
     {
         Enter();
-        using var bob = new Member(2010);
+        using var bob = new Peer(2010);
         Play.Type("call System GameSrat_System.stageSelect_Kaisi");
         Assert.Contains("SystemText2: \"メンバーを決定しました\"", Play.Screen);
         Play.Type("wait 2");
@@ -184,7 +184,7 @@ public class NetworkTests : IClassFixture<ServerFixture>, IDisposable
     [Fact]
     public void Members_decided_by_the_server_start_the_stage_choice_for_the_others()
     {
-        using var first = new Member(2010);
+        using var first = new Peer(2010);
         Enter();
         Assert.DoesNotContain("masterBottun", Play.Screen);
         first.Say(2);
