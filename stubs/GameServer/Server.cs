@@ -102,10 +102,9 @@ public class Server
         Member m = null;
         if (w.Length >= 3 && int.TryParse(w[1], out int room) && int.TryParse(w[2], out int no) && room >= 1 && room <= 4 && no >= 1 && no <= 8)
             m = rooms[room - 1].members[no - 1];
-        if (m == null) return "usage: hit ROOM NO CODE | goal ROOM NO (a member that is in the room)";
-        if (w[0] == "hit" && w.Length == 4 && int.TryParse(w[3], out int code)) m.hit = code;
-        else if (w[0] == "goal") m.goal = 1;
-        else return "usage: hit ROOM NO CODE | goal ROOM NO";
+        if (m != null && w[0] == "hit" && w.Length == 4 && int.TryParse(w[3], out int code)) m.hit = code;
+        else if (m != null && w[0] == "goal") m.goal = 1;
+        else return "usage: hit ROOM NO CODE | goal ROOM NO, for a member in the room";
         return line;
     }
 }

@@ -37,8 +37,7 @@ namespace UnityEngine
 
         public static void Destroy(GameObject obj, float t)
         {
-            lock (Host.destroys)
-                if (!Host.destroys.TryGetValue(obj, out var at) || Time.time + t < at) Host.destroys[obj] = Time.time + t;
+            if (!Host.destroys.TryGetValue(obj, out var at) || Time.time + t < at) Host.destroys[obj] = Time.time + t;
         }
     }
 
@@ -180,13 +179,12 @@ namespace UnityEngine
             foreach (var m in Scripts(objs).Where(m => m.started)) Call(m, "Update");
             foreach (var i in invokes.Where(i => i.at <= Time.time).ToArray()) { invokes.Remove(i); Call(i.m, i.name); }
             Physics();
-            lock (destroys)
-                foreach (var o in destroys.Where(d => d.Value <= Time.time).Select(d => d.Key).ToArray())
-                {
-                    destroys.Remove(o);
-                    o.transform.parentT?.children.Remove(o.transform);
-                    Remove(o);
-                }
+            foreach (var o in destroys.Where(d => d.Value <= Time.time).Select(d => d.Key).ToArray())
+            {
+                destroys.Remove(o);
+                o.transform.parentT?.children.Remove(o.transform);
+                Remove(o);
+            }
             foreach (var k in held.Keys.ToArray()) if (--held[k] <= 0) held.Remove(k);
             down.Clear();
             if (loading != null) Load(loading);
@@ -236,18 +234,12 @@ namespace UnityEngine
             catch (TargetInvocationException e) { Debug.LogError(e.InnerException); }
         }
 
-        /// <summary>Sets a field or property as the inspector does; a string is converted to its type.</summary>
+        /// <summary>Sets a field as the inspector does; a string is converted to its type.</summary>
         public static void Set(object target, string field, object value)
         {
-            for (var t = target.GetType(); t != null; t = t.BaseType)
-            {
-                const BindingFlags f = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
-                var fi = t.GetField(field, f);
-                if (fi != null) { fi.SetValue(target, Convert(value, fi.FieldType)); return; }
-                var pi = t.GetProperty(field, f);
-                if (pi != null) { pi.SetValue(target, Convert(value, pi.PropertyType)); return; }
-            }
-            throw new MissingFieldException(target.GetType().Name, field);
+            var fi = target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+                ?? throw new MissingFieldException(target.GetType().Name, field);
+            fi.SetValue(target, Convert(value, fi.FieldType));
         }
 
         public static object Convert(object value, Type type) =>
