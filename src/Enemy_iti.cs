@@ -30,6 +30,7 @@ public class Enemy_iti : MonoBehaviour
                 var tamaatu = Instantiate(tama);
                 tamaatu.transform.position = utu.transform.position;
                 tamaatu.GetComponent<tama>().Launch(utu.transform.forward * 1000);
+                Attck = 0;
                 
                 break;
             default:

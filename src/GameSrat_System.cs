@@ -142,7 +142,7 @@ public class GameSrat_System : MonoBehaviour
                 
 
             }
-            else if(Input.GetKeyDown(KeyCode.Space) & NameIN&kitaiIN & !IPIN)
+            else if(Input.GetKeyDown(KeyCode.Space) & NameIN&kitaiIN & !IPIN & kitaiINg.activeSelf)
             {
 
                 kitaiINg.SetActive(false);

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Net.Sockets;
 using System.Threading.Tasks;
 using UnityEngine;
@@ -182,7 +183,7 @@ public class Game_System : MonoBehaviour
     {
         try
         {
-            return $"{tp.Item1.x},{tp.Item1.y},{tp.Item1.z},{tp.Item2.x},{tp.Item2.y},{tp.Item2.z},{tp.Item2.w},{tp.Item3},{tp.Item4}";
+            return FormattableString.Invariant($"{tp.Item1.x},{tp.Item1.y},{tp.Item1.z},{tp.Item2.x},{tp.Item2.y},{tp.Item2.z},{tp.Item2.w},{tp.Item3},{tp.Item4}");
 
         }
         catch
@@ -207,7 +208,7 @@ public class Game_System : MonoBehaviour
     {
         string[] sp = s.Split(',');
 
-        return new Tuple<Vector3, Quaternion, int,int>(new Vector3(float.Parse(sp[0]), float.Parse(sp[1]), float.Parse(sp[2])), new Quaternion(float.Parse(sp[3]), float.Parse(sp[4]), float.Parse(sp[5]), float.Parse(sp[6])), int.Parse(sp[7]),int.Parse(sp[8]));
+        return new Tuple<Vector3, Quaternion, int,int>(new Vector3(float.Parse(sp[0], CultureInfo.InvariantCulture), float.Parse(sp[1], CultureInfo.InvariantCulture), float.Parse(sp[2], CultureInfo.InvariantCulture)), new Quaternion(float.Parse(sp[3], CultureInfo.InvariantCulture), float.Parse(sp[4], CultureInfo.InvariantCulture), float.Parse(sp[5], CultureInfo.InvariantCulture), float.Parse(sp[6], CultureInfo.InvariantCulture)), int.Parse(sp[7]),int.Parse(sp[8]));
 
     }
 }

@@ -90,6 +90,7 @@ public class otamesiPlayer : MonoBehaviour
                 mes.enabled = true;
                 bx.enabled = true;
                 rig.isKinematic = false;
+                rig.velocity = new Vector3(0, 0, 0);
                 des = false;
 
             }

@@ -129,6 +129,8 @@ public class NetworkTests : IClassFixture<ServerFixture>, IDisposable
         Lobby();
         Play.Type("call System GameSrat_System.RoomSelect 0");
         Assert.Contains("SystemText: \"Room_1に入室しました\"", Play.Screen);
+        Play.Type("press Space");
+        Assert.DoesNotContain("roomhyouzi", Play.Screen);
         using var bob = new Peer(2010, "Bobby");
         bob.Say(1);
         Play.Until("Playerhyouzi/2/Text: \"Bobby\"");
@@ -225,6 +227,20 @@ public class NetworkTests : IClassFixture<ServerFixture>, IDisposable
         Play.Until("Tama(Clone)");
         bob.Udp("5,0,8,0,0,0,1,0,1");
         Play.Until(() => !Play.Screen.Contains("Enemy_2"), "Enemy_2 hidden");
+        // The last update fires once, however many frames pass before the next.
+        bob.Udp("5,0,8,0,0,0,1,1,0");
+        Play.Until("Enemy_2: at");
+        bob.Dispose();
+        Play.Until(() => server.rooms[0].Count == 1, "Bob's leave");
+        Play.Type("wait 0.2");
+        var shots = Host.Objects.Where(g => g.name == "Tama(Clone)").ToHashSet();
+        int fired = shots.Count;
+        for (int i = 0; i < 30; i++)
+        {
+            Host.Frame(1 / 60f);
+            shots.UnionWith(Host.Objects.Where(g => g.name == "Tama(Clone)"));
+        }
+        Assert.Equal(fired, shots.Count);
     }
 
     [Fact]

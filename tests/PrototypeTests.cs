@@ -48,6 +48,9 @@ public class PrototypeTests
         Assert.False(Play.Find("otamesiPlayer").GetComponent<BoxCollider>().enabled);
         Play.Type("wait 5");
         Assert.Contains("otamesiPlayer: at (3, 0.5, 0)", Play.Screen);
+        Play.Find("otamesiPlayer").GetComponent<Rigidbody>().velocity = new Vector3(0, -20, 0);
+        Play.Type("wait 6");
+        Assert.Contains("otamesiPlayer: at (3, 0.5, 0)", Play.Screen);
     }
 
     [Fact]
