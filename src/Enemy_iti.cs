@@ -10,7 +10,7 @@ public class Enemy_iti : MonoBehaviour
     private GameObject tama;
     Vector3 iti;
     Quaternion Rote;
-    string name;
+    string PlayerName;
     int Attck, Des;
     void Start()
     {
@@ -59,6 +59,6 @@ public class Enemy_iti : MonoBehaviour
     }
     public void nameIn(string s)
     {
-        name = s;
+        PlayerName = s;
     }
 }

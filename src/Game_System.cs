@@ -16,7 +16,7 @@ public class Game_System : MonoBehaviour
     Enemy_iti[] Enemy_itiIN = new Enemy_iti[8];
     int zyutai;
     int No, Ranking, kitaiNo, RoomNinzuu;
-    string name;
+    string PlayerName;
     bool GameStart;
     int[] zentai_kitaiNo = new int[8];
     string[] zentainame = new string[8];
@@ -25,7 +25,7 @@ public class Game_System : MonoBehaviour
     {
         zyutai = 5;
         No = GameSrat_System.No;
-        name = GameSrat_System.PlayerName;
+        PlayerName = GameSrat_System.PlayerName;
         kitaiNo = GameSrat_System.kitai_No-1;
         zentai_kitaiNo = GameSrat_System.zentai_kitaiNo;
         zentainame = GameSrat_System.zentai_PlayerName;
