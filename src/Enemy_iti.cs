@@ -11,7 +11,7 @@ public class Enemy_iti : MonoBehaviour
     Vector3 iti;
     Quaternion Rote;
     string PlayerName;
-    int Attck, Des;
+    int Attack, Des;
     void Start()
     {
         utu = (GameObject)gameObject.transform.Find("utu").gameObject;
@@ -24,13 +24,13 @@ public class Enemy_iti : MonoBehaviour
     {
         transform.position = iti;
         transform.rotation = Rote;
-        switch (Attck)
+        switch (Attack)
         {
             case 1:
                 var tamaatu = Instantiate(tama);
                 tamaatu.transform.position = utu.transform.position;
                 tamaatu.GetComponent<tama>().Launch(utu.transform.forward * 1000);
-                Attck = 0;
+                Attack = 0;
                 
                 break;
             default:
@@ -54,7 +54,7 @@ public class Enemy_iti : MonoBehaviour
     {
         iti = tp.Item1;
         Rote = tp.Item2;
-        Attck = tp.Item3;
+        Attack = tp.Item3;
         Des = tp.Item4;
     }
     public void nameIn(string s)

@@ -18,7 +18,7 @@ public class GameSrat_System : MonoBehaviour
                          kitai_No,
                          Stage_No,
                          room_Ninzuu,
-                         savaerRoomport;
+                         serverRoomport;
     public static int[] zentai_kitaiNo = new int[8];
     public static string[] zentai_PlayerName = new string[8];
     string ip;
@@ -26,7 +26,7 @@ public class GameSrat_System : MonoBehaviour
     bool erro;
     bool tusinON;
     bool setuzokutaiki;
-    bool MenvaeSet;//メンバーの読み込み//Load of member
+    bool MemberSet;//メンバーの読み込み//Load of member
     bool GameStart;
     UnityEngine.UI.Text[] zenin_PlayerNameHyouzi= new UnityEngine.UI.Text[8];//全員のPlayerName
     UnityEngine.UI.Text[] Room_Name= new UnityEngine.UI.Text[4];//部屋のなまえ
@@ -191,14 +191,14 @@ public class GameSrat_System : MonoBehaviour
                 }
                 return;
             }
-        }if(!setuzokutaiki&!MenvaeSet)//メンバー確定前は全員の名前を表示
+        }if(!setuzokutaiki&!MemberSet)//メンバー確定前は全員の名前を表示
         {
             for (int i = 0; i < zentai_PlayerName.Length; i++)   //全員分の名前を表示
             {
                 zenin_PlayerNameHyouzi[i].text = zentai_PlayerName[i];
             }
         }
-        if(MenvaeSet&!stageSelectka)//メンバー確定
+        if(MemberSet&!stageSelectka)//メンバー確定
         {
             stageSelect_Kaisi();
         }
@@ -247,14 +247,14 @@ public class GameSrat_System : MonoBehaviour
             default:
                 var seikou = kano.Split('_');
                 SystemText.text = ("Room_" + seikou[0] + "に入室しました");
-                savaerRoomport = int.Parse(seikou[2]);
+                serverRoomport = int.Parse(seikou[2]);
                 ip = seikou[3];
                 try//接続できるか試してみる
                 {
                     //部屋のサーバーに接続//connection
                  
                     tuusin.tuusin.TCPKILL();
-                    TcpClient tcpClient = new TcpClient(ip, savaerRoomport);
+                    TcpClient tcpClient = new TcpClient(ip, serverRoomport);
                     nst = tcpClient.GetStream();//ストリーム取得
                     tuusin.tuusin.nstIN(nst);
                      
@@ -284,9 +284,9 @@ public class GameSrat_System : MonoBehaviour
                 IPAddres = IPAddress.Parse(hostIp);
 
                 
-                int ranPort = savaerRoomport + No;      //部屋のポートとプレイヤーNoから送信先ポートを出す
+                int ranPort = serverRoomport + No;      //部屋のポートとプレイヤーNoから送信先ポートを出す
 
-                tuusin.tuusin.UDPIN(new UdpClient(ip, ranPort),new UdpClient(new IPEndPoint(IPAddres, savaerRoomport)));
+                tuusin.tuusin.UDPIN(new UdpClient(ip, ranPort),new UdpClient(new IPEndPoint(IPAddres, serverRoomport)));
                 Debug.Log("送信先ポート " + ranPort);
                 Debug.Log("送信先ip " + ip);
                 //UDP通信設定開始
@@ -315,7 +315,7 @@ public class GameSrat_System : MonoBehaviour
     public void stageSelect_Kaisi()
     {
         stageSelectka = true;
-        MenvaeSet=true;
+        MemberSet=true;
         zyoutai = 2;
         SystemText2.text = "メンバーを決定しました";
         if (No == 1)
@@ -361,12 +361,12 @@ public class GameSrat_System : MonoBehaviour
                         {
                             case "0":      //人数、メンバー確定、ステージセレクト
                                 room_Ninzuu = int.Parse(a[2]);
-                                if (!MenvaeSet)
+                                if (!MemberSet)
                                 {
                                     switch (a[1])
                                     {
                                         case "2":
-                                            MenvaeSet = true;//メンバー確定
+                                            MemberSet = true;//メンバー確定
                                             break;
                                     }
                                 }

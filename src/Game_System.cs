@@ -14,7 +14,7 @@ public class Game_System : MonoBehaviour
     public GameObject[] syutugen = new GameObject[8];
     GameObject[] aitekitai = new GameObject[8];
     Enemy_iti[] Enemy_itiIN = new Enemy_iti[8];
-    int zyutai;
+    int zyoutai;
     int No, Ranking, kitaiNo, RoomNinzuu;
     string PlayerName;
     bool GameStart;
@@ -23,7 +23,7 @@ public class Game_System : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        zyutai = 5;
+        zyoutai = 5;
         No = GameSrat_System.No;
         PlayerName = GameSrat_System.PlayerName;
         kitaiNo = GameSrat_System.kitai_No-1;
@@ -66,7 +66,7 @@ public class Game_System : MonoBehaviour
                 Enemy_itiIN[i].nameIn(zentainame[i]);
             }
         }
-        zyutai = 6;
+        zyoutai = 6;
     }
     Tuple<Vector3, Quaternion, int, int> Playerdata;
     void UDPitiOUT()
@@ -155,7 +155,7 @@ public class Game_System : MonoBehaviour
         {
             try
             {
-                tuusin.tuusin.TCPsosin($"{No}_{zyutai}");
+                tuusin.tuusin.TCPsosin($"{No}_{zyoutai}");
                 string kano = tuusin.tuusin.TCPzyusi();
                 if (kano == "11") continue;
                 var a = kano.Split('/');
@@ -193,10 +193,10 @@ public class Game_System : MonoBehaviour
         }
     }
 
-    public void Playerdata_IN(Vector3 tr,Quaternion tore,int attck,int des)
+    public void Playerdata_IN(Vector3 tr,Quaternion rote,int attack,int des)
     {
         try { 
-        Playerdata = new Tuple<Vector3, Quaternion, int, int>(tr, tore, attck, des);
+        Playerdata = new Tuple<Vector3, Quaternion, int, int>(tr, rote, attack, des);
         }
         catch 
         {

@@ -19,7 +19,7 @@ public class Scote : MonoBehaviour
     float OneScore = 10;
 
     float MaxbairituTime = 10;
-    float baitituTime;
+    float bairituTime;
     int bairitu;
     int Maxbairitu;
 
@@ -41,7 +41,7 @@ public class Scote : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        sl.value = baitituTime;
+        sl.value = bairituTime;
         te.text = "倍率 ×" + Killbairitu[bairitu];
         te2.text = "スコア " + Score;
         ScoreSystem();
@@ -65,14 +65,14 @@ public class Scote : MonoBehaviour
                 bairitu++;
             }
             Score += OneScore*Killbairitu[bairitu];
-            baitituTime = MaxbairituTime;
+            bairituTime = MaxbairituTime;
         }
         if (bairitu != 0)
         {
-            baitituTime -= Time.deltaTime;
-            if (baitituTime <= 0)
+            bairituTime -= Time.deltaTime;
+            if (bairituTime <= 0)
             {
-                baitituTime = 0;
+                bairituTime = 0;
                 bairitu = 0;
             }
         }
