@@ -14,14 +14,14 @@ public class GetItem : MonoBehaviour
     {
         
     }
-    private int bulletCount;
+    private int itemNo;
 
     private void OnCollisionEnter(Collision collision)   //ぶつかったとき→Player_controllerをとる．
     {
         if (collision.gameObject.GetComponent<Player_controller>())
         {
-            bulletCount = UnityEngine.Random.Range(0, 4);
-            collision.gameObject.GetComponent<Player_controller>().Damage(bulletCount);
+            itemNo = UnityEngine.Random.Range(0, 4);
+            collision.gameObject.GetComponent<Player_controller>().Damage(itemNo);
             
             Destroy(this.gameObject);//自分自身を破壊する
         }

@@ -20,6 +20,6 @@ public class ItemManager : MonoBehaviour
     }
     public Item GetItem(string searchName)//入力された名前でアイテムを探す
     {
-        return itemDataBase.GetItemLists().Find((Item itemName) => itemName.GetItemName() == searchName);
+        return itemDataBase.GetItemLists().Find((Item item) => item.GetItemName() == searchName);
     }
 }

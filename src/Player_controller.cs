@@ -67,9 +67,9 @@ public class Player_controller : MonoBehaviour
     {
     }
     //ダメージ処理
-    public void Damage(int bulletCount)
+    public void Damage(int itemNo)
     {
-        value = bulletCount;
+        value = itemNo;
 
         Debug.Log(itemDataBase.GetItemLists()[value].GetItemName() + ": " + itemDataBase.GetItemLists()[value].GetInformation());
 
