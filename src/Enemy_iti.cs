@@ -14,7 +14,7 @@ public class Enemy_iti : MonoBehaviour
     int Attack, Des;
     void Start()
     {
-        utu = (GameObject)gameObject.transform.Find("utu").gameObject;
+        utu = gameObject.transform.Find("utu").gameObject;
         tama = Resources.Load("Tama") as GameObject;
         bx = GetComponent<BoxCollider>();
         mes = GetComponent<MeshRenderer>();

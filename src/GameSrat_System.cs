@@ -28,8 +28,8 @@ public class GameSrat_System : MonoBehaviour
     bool setuzokutaiki;
     bool MemberSet;//メンバーの読み込み//Load of member
     bool GameStart;
-    UnityEngine.UI.Text[] zenin_PlayerNameHyouzi= new UnityEngine.UI.Text[8];//全員のPlayerName
-    UnityEngine.UI.Text[] Room_Name= new UnityEngine.UI.Text[4];//部屋のなまえ
+    Text[] zenin_PlayerNameHyouzi= new Text[8];//全員のPlayerName
+    Text[] Room_Name= new Text[4];//部屋のなまえ
     bool[] nyusitudekiruka = new bool[4];
     bool stageSelectka;
     bool StageKakutei;
@@ -42,17 +42,17 @@ public class GameSrat_System : MonoBehaviour
 
     public  GameObject syokihyouzi;//最初表示
     public GameObject IPINg;
-    public UnityEngine.GameObject NameINg;
-    public UnityEngine.GameObject kitaiINg;
-    public UnityEngine.GameObject roomhyouzi;//部屋の表示活性オブジェクト
-    public UnityEngine.GameObject Stageselect;//ステージ選択の表示活性オブジェクト
-    public UnityEngine.UI.Text IP;
+    public GameObject NameINg;
+    public GameObject kitaiINg;
+    public GameObject roomhyouzi;//部屋の表示活性オブジェクト
+    public GameObject Stageselect;//ステージ選択の表示活性オブジェクト
+    public Text IP;
     public Text Name; //名前の入力インプットフィールド  //Name Input filled of input
     public Text SystemText;  //Systemのテキスト //Text of System
     public Text SystemText2; //Systemのテキスト2 //Text of System 2
     NetworkStream nst;
     Encoding ecn;
-    System.Net.IPAddress IPAddres;//自分のIPアドレス
+    IPAddress IPAddres;//自分のIPアドレス
     GameObject heyanaib;//部屋内のオブジェクト//room in object
     GameObject GameStartButton;
 
@@ -68,11 +68,11 @@ public class GameSrat_System : MonoBehaviour
         modelse= kitaiINg.GetComponent<Modelselct>();   //モデルセレクトを取得
         for (int i = 1; i < Room_Name.Length+1; i++) //文字情報表示Room_Name取得
         {
-            Room_Name[i - 1] = roomhyouzi.transform.Find("Viewport").transform.Find("Content").transform.Find(i.ToString()).transform.Find("Text").GetComponent<UnityEngine.UI.Text>();
+            Room_Name[i - 1] = roomhyouzi.transform.Find("Viewport").transform.Find("Content").transform.Find(i.ToString()).transform.Find("Text").GetComponent<Text>();
         }
         for (int i = 1; i < 8 + 1; i++) //文字情報表示zenin_PlayerName取得   8人分
         {
-            zenin_PlayerNameHyouzi[i - 1] = heyanaib.transform.Find(i.ToString()).transform.Find("Text").GetComponent<UnityEngine.UI.Text>();
+            zenin_PlayerNameHyouzi[i - 1] = heyanaib.transform.Find(i.ToString()).transform.Find("Text").GetComponent<Text>();
         }
         ecn = Encoding.UTF8;
         port = 2002;
