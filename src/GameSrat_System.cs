@@ -70,7 +70,7 @@ public class GameSrat_System : MonoBehaviour
         {
             Room_Name[i - 1] = roomhyouzi.transform.Find("Viewport").transform.Find("Content").transform.Find(i.ToString()).transform.Find("Text").GetComponent<Text>();
         }
-        for (int i = 1; i < 8 + 1; i++) //文字情報表示zenin_PlayerName取得   8人分
+        for (int i = 1; i < zenin_PlayerNameHyouzi.Length + 1; i++) //文字情報表示zenin_PlayerName取得   8人分
         {
             zenin_PlayerNameHyouzi[i - 1] = heyanaib.transform.Find(i.ToString()).transform.Find("Text").GetComponent<Text>();
         }
